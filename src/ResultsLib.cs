@@ -63,20 +63,17 @@ namespace ResultsLib
             m_creation_time = DateTime.Now;
         }
         public string Serialize() {
-            string results = JsonConvert.SerializeObject(this);
-            return results;
+            return JsonConvert.SerializeObject(this);
         }
 
         public void Serialize(string file_path) {
-            string result = JsonConvert.SerializeObject(this);
-            File.WriteAllText(file_path, result);
+            File.WriteAllText(file_path, JsonConvert.SerializeObject(this));
         }
 
         public ResultTransfer Deserialize(string results) {
             // Builds a new object and leaves this one unchanged; the constructor runs first, so
             // any list absent from the JSON stays an empty list.
-            ResultTransfer deser = JsonConvert.DeserializeObject<ResultTransfer>(results);
-            return deser;
+            return JsonConvert.DeserializeObject<ResultTransfer>(results);
         }
     }
 
